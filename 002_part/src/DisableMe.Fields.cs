@@ -1,0 +1,6 @@
+public partial class DisableMe
+{
+    public float disapearTime;
+
+    private float elapsedTime;
+}
