@@ -28,6 +28,16 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Disables the GameObject and hides it, as Unity does before it removes the object.
+        /// </summary>
+        public static void Destroy(Object obj)
+        {
+            GameObject gameObject = (GameObject)obj;
+            gameObject.SendMessage("OnDisable");
+            gameObject.SetActive(false);
+        }
+
+        /// <summary>
         /// No scenes are loaded here, so every object already lives on.
         /// </summary>
         public static void DontDestroyOnLoad(Object target)

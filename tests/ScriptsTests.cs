@@ -65,6 +65,13 @@ public class ScriptsTests : IDisposable
             Assert.Same(plugin.transform, entry.Value.transform.parent);
             Assert.Equal(entry.Key, entry.Value.placement);
         }
+
+        GameObject duplicate = new GameObject("PlayHavenPlugin");
+        duplicate.AddComponent<PlayHavenManager>();
+        duplicate.AddComponent<PlayHavenPlugin>();
+        duplicate.SendMessage("Start");
+        Assert.Same(plugin, PlayHavenPlugin.instance);
+        Assert.False(duplicate.activeSelf);
     }
 
     [Fact]

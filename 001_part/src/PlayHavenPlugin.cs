@@ -39,7 +39,8 @@ public class PlayHavenPlugin : MonoBehaviour {
     {
         if (instance != null)
         {
-            instance = this;
+            Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);
@@ -223,7 +224,7 @@ public class PlayHavenPlugin : MonoBehaviour {
     {
         // Chains only for the request recorded by the two-argument Request. Both fields are
         // cleared, so it fires at most once.
-        if (!nextRequest.Equals(string.Empty) && requestId == tmpId)
+        if (!string.IsNullOrEmpty(nextRequest) && requestId == tmpId)
         {
             Debug.Log("Playhaven calling chartboost 1");
             Chartboost.showInterstitial(nextRequest);
