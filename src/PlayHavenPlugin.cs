@@ -67,7 +67,7 @@ public class PlayHavenPlugin : MonoBehaviour {
             gameObj.transform.parent = transform;
             // A duplicate name overwrites the earlier entry, and the earlier requester stays as an
             // unused child.
-            requestsDictionary[requests[i]] = gameObj.GetComponent<PlayHavenContentRequester>() as PlayHavenContentRequester;
+            requestsDictionary[requests[i]] = gameObj.GetComponent<PlayHavenContentRequester>();
 
             requestsDictionary[requests[i]].gameObject.name = requests[i]+"_PlayHavenContentRequester";
 
