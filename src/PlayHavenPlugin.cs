@@ -21,7 +21,7 @@ public class PlayHavenPlugin : MonoBehaviour {
 
     bool ableToUse = false;
 
-    private int tmpId;
+    private int rewardRequestId;
     private string nextRequest;
 
     private Dictionary<string, PlayHavenContentRequester> requestsDictionary = new Dictionary<string, PlayHavenContentRequester>();
@@ -224,12 +224,12 @@ public class PlayHavenPlugin : MonoBehaviour {
     {
         // Chains only for the request recorded by the two-argument Request. Both fields are
         // cleared, so it fires at most once.
-        if (!string.IsNullOrEmpty(nextRequest) && requestId == tmpId)
+        if (!string.IsNullOrEmpty(nextRequest) && requestId == rewardRequestId)
         {
             Debug.Log("Playhaven calling chartboost 1");
             Chartboost.showInterstitial(nextRequest);
             nextRequest = string.Empty;
-            tmpId = 0;
+            rewardRequestId = 0;
         }
 
     }
@@ -243,7 +243,7 @@ public class PlayHavenPlugin : MonoBehaviour {
         Chartboost.showInterstitial(nextRequest);
 
         nextRequest = string.Empty;
-        tmpId = 0;
+        rewardRequestId = 0;
     }
 
     public void MoreGames()
@@ -274,7 +274,7 @@ public class PlayHavenPlugin : MonoBehaviour {
         SetEvents();
         requestsDictionary[requestID].Request();
         // The placement itself becomes the fallback location for errors and NoContent dismissals.
-        tmpId = 0;
+        rewardRequestId = 0;
         nextRequest = requestID;
     }
 
@@ -288,7 +288,7 @@ public class PlayHavenPlugin : MonoBehaviour {
         // No key check and no SetEvents here. An unknown requestID throws KeyNotFoundException.
         requestsDictionary[requestID].Request();
         // The id is read after Request() so that OnRewardGiven matches this request.
-        tmpId = requestsDictionary[requestID].RequestId;
+        rewardRequestId = requestsDictionary[requestID].RequestId;
         nextRequest = nextRequestID;
     }
 
